@@ -1,0 +1,121 @@
+using System;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+/// <summary>
+/// Plays the Unity player's part: loads the scenes, drives the frames, turns the player's head and
+/// presses the keys, and prints what a player would see.
+/// </summary>
+public static class Program
+{
+    public static void Main()
+    {
+        Scenes.Install();
+        SceneManager.LoadScene(4);
+        PlayLevel();
+    }
+
+    private static void PlayLevel()
+    {
+        Level level = Scenes.Level;
+        Engine.Frame();
+        var watch = new LevelWatch(level);
+        Say("Scene 4, the level: the camera stands on the start marker at " + level.Rig.transform.position + "; the player looks at the starter board");
+        watch.AimAt(level.StarterImage, 1.4f);
+        foreach (var target in level.Targets)
+        {
+            Say("The player looks at " + target.name + " at " + target.transform.position);
+            watch.AimAt(target, 1.1f);
+        }
+        watch.AimAt(null, 11f);
+        Say("The camera stands at " + level.Rig.transform.position);
+        Say("The player presses Escape");
+        Engine.PressKey("escape");
+        watch.AimAt(null, 1f);
+    }
+
+    public static void Say(string line)
+    {
+        Console.WriteLine("[{0,5:F2}s] {1}", Time.time, line);
+    }
+}
+
+/// <summary>Runs the frames while the head looks at a target, and tells what changed on screen.</summary>
+public class LevelWatch
+{
+    private readonly Level level;
+    private bool glow, moving, runnerShown, runnerStands, bell;
+    private readonly bool[] points = new bool[8];
+    private readonly bool[] alive;
+    private Vector3 rigAt;
+    private gunfire lastShot;
+    private int paths;
+
+    public LevelWatch(Level level)
+    {
+        this.level = level;
+        alive = level.Targets.Select(t => true).ToArray();
+        rigAt = level.Rig.transform.position;
+    }
+
+    public void AimAt(GameObject target, float seconds)
+    {
+        float end = Time.time + seconds - 0.001f;
+        while (Time.time < end && !Engine.HasQuit)
+        {
+            if (target != null) level.Head.transform.LookAt(target.transform);
+            Engine.Frame();
+            Report(target);
+        }
+        if (Engine.HasQuit) Program.Say("The game quits");
+    }
+
+    private void Report(GameObject aimed)
+    {
+        if (Changed(ref glow, level.Glow.GetComponent<Renderer>().enabled) && glow)
+        {
+            Program.Say("Bang! The colt fires at " + (aimed == null ? "nothing" : aimed.name) + " (shot sound, muzzle glow, recoil)");
+        }
+        for (int i = 0; i < alive.Length; i++)
+        {
+            if (!Changed(ref alive[i], level.Targets[i].GetComponent<Collider>().enabled)) continue;
+            var model = (level.Targets[i] == level.Runner ? level.RunnerModel : level.Targets[i]).GetComponent<SkeletonAnimation>();
+            Program.Say("Killed " + level.Targets[i].name + ": it plays '" + model.AnimationName + "' and blood splashes");
+        }
+        for (int i = 0; i < 8; i++)
+        {
+            if (Changed(ref points[i], level.Points[i].activeSelf)) Program.Say("Marker point_" + (i + 1) + (points[i] ? " shown" : " hidden"));
+        }
+        Vector3 at = level.Rig.transform.position;
+        if (Changed(ref moving, (at - rigAt).magnitude > 0.0001f))
+        {
+            if (moving) paths++;
+            Program.Say(moving ? "Checkpoint: the camera moves along path_" + paths + " from " + rigAt : "The camera arrives at " + at);
+        }
+        rigAt = at;
+        if (Changed(ref runnerShown, level.Runner.GetComponent<Renderer>().enabled) && runnerShown)
+        {
+            Program.Say("A cowboy runs out at " + level.Runner.transform.position);
+        }
+        if (Changed(ref runnerStands, level.RunnerModel.GetComponent<Renderer>().enabled) && runnerStands)
+        {
+            string shout = new[] { "ha_1", "ha_7", "ha_3" }.First(s => level.Sounds[s].isPlaying);
+            Program.Say("The running cowboy stands at " + level.Runner.transform.position + " and shouts (" + shout + ")");
+        }
+        var shot = UnityEngine.Object.FindObjectOfType<gunfire>();
+        if (shot != null && shot != lastShot)
+        {
+            Program.Say("The running cowboy shoots at the player: the screen flashes red");
+        }
+        lastShot = shot;
+        if (Changed(ref bell, level.Sounds["bell"].isPlaying) && bell) Program.Say("The bell rings");
+    }
+
+    private static bool Changed(ref bool state, bool now)
+    {
+        bool changed = state != now;
+        state = now;
+        return changed;
+    }
+}

@@ -1,0 +1,144 @@
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+/// <summary>
+/// Builds the scenes that Unity would load from the project's scene files (they are not in the
+/// sources), each time SceneManager loads one, and keeps what it built for the player and the tests.
+/// </summary>
+public static class Scenes
+{
+    public static Level Level;
+
+    /// <summary>Builds each scene as it loads.</summary>
+    public static void Install()
+    {
+        SceneManager.sceneLoaded -= OnSceneLoaded;
+        SceneManager.sceneLoaded += OnSceneLoaded;
+    }
+
+    private static void OnSceneLoaded(Scene scene, LoadSceneMode mode)
+    {
+        if (scene.buildIndex == 4) Level = new Level();
+    }
+
+    public static GameObject Make(string name, Transform parent, Vector3 position)
+    {
+        var go = new GameObject(name);
+        if (parent != null) go.transform.parent = parent;
+        go.transform.localPosition = position;
+        return go;
+    }
+
+    public static T With<T>(GameObject go) where T : Component, new()
+    {
+        return go.AddComponent<T>();
+    }
+}
+
+/// <summary>Scene 4: the shooting level.</summary>
+public class Level
+{
+    public static readonly Vector3[] Checkpoints =
+    {
+        new Vector3(0, 0, 0), new Vector3(4, 0, 30), new Vector3(-6, 0, 60), new Vector3(2, 0, 90),
+        new Vector3(12, 0, 120), new Vector3(0, 0, 150), new Vector3(-10, 0, 180), new Vector3(0, 0, 210)
+    };
+
+    public readonly GameObject Rig, Head, Aim, Starter, StarterImage, Runner, RunnerModel, RunnerGroup, Blood, Glow, Colt, Game, Tumbleweed, Meter, Screen, BlueTest, Sign;
+    public readonly List<GameObject> Targets = new List<GameObject>();
+    public readonly Dictionary<string, AudioSource> Sounds = new Dictionary<string, AudioSource>();
+    public readonly GameObject[] Points = new GameObject[8];
+
+    public Level()
+    {
+        int cowboysLayer = LayerMask.NameToLayer("cowboys");
+        Rig = Scenes.Make("VR_Camera", null, new Vector3(0, 0, -5));
+        Head = Scenes.Make("VRCamera", Rig.transform, new Vector3(0, 1.5f, 0));
+        Aim = Scenes.Make("pricel", Head.transform, new Vector3(0, 0, 1));
+        Colt = Scenes.Make("coltroot", Head.transform, new Vector3(0.3f, -0.3f, 0.5f));
+        Glow = Scenes.Make("fireglow", Colt.transform, new Vector3(0, 0, 0.4f));
+        Scenes.With<Renderer>(Glow).enabled = false;
+        Scenes.Make("start", null, Checkpoints[0]);
+        foreach (var sound in new[] { "shot", "shot2", "scream", "scream_2", "scream_3", "ha_1", "ha_3", "ha_7", "bell" })
+        {
+            Sounds[sound] = Scenes.With<AudioSource>(Scenes.Make(sound, null, Vector3.zero));
+            Sounds[sound].clip = new AudioClip { name = sound };
+        }
+        for (int i = 0; i < 8; i++)
+        {
+            Points[i] = Scenes.Make("point_" + (i + 1), null, Checkpoints[i] + new Vector3(0, 3, 0));
+            Scenes.With<Renderer>(Points[i]);
+        }
+        for (int i = 0; i < 7; i++)
+        {
+            var path = Scenes.Make("path_" + (i + 1), null, Checkpoints[i]);
+            path.SetActive(false);
+            var nodes = Scenes.With<iTweenPath>(path);
+            nodes.pathName = "path_" + (i + 1);
+            nodes.nodes = new List<Vector3> { Checkpoints[i], (Checkpoints[i] + Checkpoints[i + 1]) / 2 + new Vector3(3, 0, 0), Checkpoints[i + 1] };
+            path.SetActive(true);
+        }
+        Starter = Scenes.Make("starter", null, new Vector3(0, 0, 8));
+        StarterImage = Target("starterimg", Starter.transform, new Vector3(0, 1.5f, 0), cowboysLayer);
+        Targets.Add(Target("cowboy", null, new Vector3(-5, 1.5f, 14), cowboysLayer));
+        Targets.Add(Target("cowboy", null, new Vector3(5, 1.5f, 14), cowboysLayer));
+        Targets.Add(Target("cowboy", null, new Vector3(-2, 1.5f, 20), cowboysLayer));
+        Targets.Add(Target("boss", null, new Vector3(3, 4, 22), cowboysLayer));
+        RunnerGroup = Scenes.Make("runners", null, Vector3.zero);
+        Runner = Scenes.Make("cowboyrun", RunnerGroup.transform, new Vector3(10, 1.5f, 25));
+        Runner.SetActive(false);
+        Runner.layer = cowboysLayer;
+        Scenes.With<SphereCollider>(Runner);
+        Scenes.With<Renderer>(Runner);
+        RunnerModel = Scenes.Make("cowboy", Runner.transform, Vector3.zero);
+        Scenes.With<Renderer>(RunnerModel).enabled = false;
+        Scenes.With<SkeletonAnimation>(RunnerModel).state.SetAnimation(0, "idle", true);
+        var run = Scenes.With<CowboyRun>(Runner);
+        run.timer = 2;
+        run.axis = new Vector3(1, 0, 0);
+        Runner.SetActive(true);
+        Targets.Add(Runner);
+        foreach (var t in Targets.Where(t => t != Runner)) Scenes.With<SkeletonAnimation>(t).state.SetAnimation(0, "idle", true);
+        Scenes.With<lookAt_cowboy>(Targets[1]);
+        Blood = Scenes.Make("myblood", Head.transform, new Vector3(0, 0, 0.3f));
+        Scenes.With<Renderer>(Blood).material.color = new Color(1, 0, 0, 0);
+        var shot = Prefab("gunfire");
+        Scenes.With<gunfire>(shot);
+        Engine.RegisterPrefab("Prefabs/gunfire", shot);
+        var blood = Prefab("Blood_Around");
+        Scenes.With<DeadTime>(blood).deadTime = 2;
+        Engine.RegisterPrefab("Prefabs/Blood_Around", blood);
+        Sign = Scenes.Make("sign", null, new Vector3(-3, 2, 6));
+        Scenes.With<lookAt>(Sign);
+        Tumbleweed = Scenes.Make("perekatipole", null, new Vector3(10, 0.3f, 18));
+        Scenes.With<perekatipole>(Tumbleweed);
+        Meter = Scenes.Make("micmeter", Head.transform, new Vector3(-0.4f, -0.3f, 0.6f));
+        Scenes.With<ScaleObject>(Meter);
+        BlueTest = Scenes.Make("bluetest", null, new Vector3(0, 1.5f, 2));
+        Screen = Scenes.Make("webtex", null, Vector3.zero);
+        Scenes.With<webtexr>(Screen);
+        Game = Scenes.Make("game", null, Vector3.zero);
+        Scenes.With<LevelStarter>(Game);
+        Scenes.With<fps>(Game).vrCamera = Head.transform;
+    }
+
+    private static GameObject Target(string name, Transform parent, Vector3 position, int layer)
+    {
+        var target = Scenes.Make(name, parent, position);
+        target.layer = layer;
+        Scenes.With<SphereCollider>(target).radius = 0.6f;
+        Scenes.With<Renderer>(target);
+        return target;
+    }
+
+    /// <summary>An inactive object, to be given its components and then registered.</summary>
+    private static GameObject Prefab(string name)
+    {
+        var prefab = Scenes.Make(name, null, Vector3.zero);
+        prefab.SetActive(false);
+        Scenes.With<Renderer>(prefab);
+        return prefab;
+    }
+}
