@@ -1,5 +1,7 @@
 using System;
 using System.Linq;
+using System.Text.RegularExpressions;
+using Assets.SyranexAPI.Scripts;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 
@@ -11,9 +13,31 @@ public static class Program
 {
     public static void Main()
     {
-        Scenes.Install();
-        SceneManager.LoadScene(4);
-        PlayLevel();
+        using (var server = new ApiServer())
+        {
+            Scenes.ApiUrl = server.Url;
+            Scenes.Install();
+            SceneManager.LoadScene(0);
+            PlayLoader(server);
+            PlayLevel();
+        }
+    }
+
+    private static void PlayLoader(ApiServer server)
+    {
+        Loader loader = Scenes.Loader;
+        var watch = new LoaderWatch(loader, server);
+        Say("Scene 0, the loader: the API server stand-in answers at " + server.Url);
+        SyranexAdsManager.Instance.BannerLoadedEvent += (sender, e) =>
+        {
+            var image = e.LoadedBanner as SyranexAdsManager.FullscreenImageBanner;
+            Say("Cross-promo banner " + e.LoadedBanner.BannerID + " loaded: " + e.LoadedBanner.Type +
+                (image == null ? "" : ", " + image.BannerImage.width + "x" + image.BannerImage.height + " image") + ", link " + e.LoadedBanner.LinkURI);
+        };
+        watch.Run(1);
+        Say("The loader requests a cross-promo banner for placement 1");
+        SyranexAdsManager.Instance.RequestBanner(1);
+        watch.Run(10);
     }
 
     private static void PlayLevel()
@@ -38,6 +62,54 @@ public static class Program
     public static void Say(string line)
     {
         Console.WriteLine("[{0,5:F2}s] {1}", Time.time, line);
+    }
+}
+
+/// <summary>Runs scene 0's frames until the level loads, and tells what changed on screen and what
+/// reached the server.</summary>
+public class LoaderWatch
+{
+    private readonly Loader loader;
+    private readonly ApiServer server;
+    private int requests;
+    private bool menu, eventSystem;
+    private string title = "";
+
+    public LoaderWatch(Loader loader, ApiServer server)
+    {
+        this.loader = loader;
+        this.server = server;
+    }
+
+    public void Run(float seconds)
+    {
+        float end = Time.time + seconds - 0.001f;
+        while (Time.time < end && SceneManager.GetActiveScene().buildIndex == 0)
+        {
+            Engine.Frame();
+            Report();
+        }
+    }
+
+    private void Report()
+    {
+        foreach (var request in server.Requests.Skip(requests))
+        {
+            Program.Say("Server got: " + Regex.Replace(request, "[?&]device=[0-9a-f]+", ""));
+            requests++;
+        }
+        if (SceneManager.GetActiveScene().buildIndex != 0)
+        {
+            Program.Say("Scene " + SceneManager.GetActiveScene().buildIndex + " loads");
+            return;
+        }
+        if (LevelWatch.Changed(ref menu, loader.FreemiumRoot.activeSelf)) Program.Say(menu ? "The menu opens" : "The menu closes");
+        if (LevelWatch.Changed(ref eventSystem, loader.EventSystem.activeSelf)) Program.Say("The menu's event system is " + (eventSystem ? "on" : "off"));
+        if (title != loader.Title.text)
+        {
+            title = loader.Title.text;
+            Program.Say("The menu's title reads \"" + title.Replace("\n", " / ") + "\"");
+        }
     }
 }
 
@@ -112,7 +184,7 @@ public class LevelWatch
         if (Changed(ref bell, level.Sounds["bell"].isPlaying) && bell) Program.Say("The bell rings");
     }
 
-    private static bool Changed(ref bool state, bool now)
+    public static bool Changed(ref bool state, bool now)
     {
         bool changed = state != now;
         state = now;

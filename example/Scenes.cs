@@ -1,7 +1,13 @@
 using System.Collections.Generic;
 using System.Linq;
+using Assets.SyranexAPI.Scripts;
+using Assets.SyranexAPI.Scripts.SyranexLocalization;
+using Assets.SyranexAPI.Scripts.UI;
+using Assets.SyranexAPI.Scripts.UI.Components;
+using Assets.SyranexAPI.Scripts.Utils;
 using UnityEngine;
 using UnityEngine.SceneManagement;
+using UnityEngine.UI;
 
 /// <summary>
 /// Builds the scenes that Unity would load from the project's scene files (they are not in the
@@ -10,6 +16,10 @@ using UnityEngine.SceneManagement;
 public static class Scenes
 {
     public static Level Level;
+    public static Loader Loader;
+
+    /// <summary>The API server's address, which scene 0 gives SyranexAPI.</summary>
+    public static string ApiUrl;
 
     /// <summary>Builds each scene as it loads.</summary>
     public static void Install()
@@ -20,6 +30,7 @@ public static class Scenes
 
     private static void OnSceneLoaded(Scene scene, LoadSceneMode mode)
     {
+        if (scene.buildIndex == 0) Loader = new Loader(ApiUrl);
         if (scene.buildIndex == 4) Level = new Level();
     }
 
@@ -34,6 +45,82 @@ public static class Scenes
     public static T With<T>(GameObject go) where T : Component, new()
     {
         return go.AddComponent<T>();
+    }
+}
+
+/// <summary>Scene 0: the loader, with the SDK on a kept object and its overlay menu.</summary>
+public class Loader
+{
+    public static readonly float[] Presets = { 60, 64, 68 };
+
+    public readonly GameObject Sdk, Menu, EventSystem, FreemiumRoot, SettingsPage, ClubPage, UserPage, BuyButton, InApp, Ads;
+    public readonly GameObject[] PresetButtons = new GameObject[3];
+    public readonly Text[] Grabs = new Text[5];
+    public readonly Text Title, AppVersion;
+
+    public Loader(string apiUrl)
+    {
+        Sdk = Scenes.Make("Syranex", null, Vector3.zero);
+        Scenes.With<SyranexAPI>(Sdk).ApiUrl = apiUrl;
+        Scenes.With<SyranexAPIEvents>(Sdk);
+        Scenes.With<SyranexAPIBilling>(Sdk);
+        Scenes.With<SyranexAdsManager>(Sdk);
+        Menu = Scenes.Make("FNUI", null, Vector3.zero);
+        Menu.SetActive(false);
+        EventSystem = Scenes.Make("EventSystem", Menu.transform, Vector3.zero);
+        FreemiumRoot = Scenes.Make("FreemiumRoot", Menu.transform, Vector3.zero);
+        FreemiumRoot.SetActive(false);
+        var panel = Scenes.Make("panel", FreemiumRoot.transform, Vector3.zero);
+        AppVersion = Scenes.With<Text>(Scenes.Make("version", panel.transform, Vector3.zero));
+        SettingsPage = Scenes.Make("settings", panel.transform, Vector3.zero);
+        var modes = new FNUISettings.ToggleDisplayMode[Presets.Length];
+        for (int i = 0; i < Presets.Length; i++)
+        {
+            PresetButtons[i] = Scenes.Make("preset_" + Presets[i], SettingsPage.transform, Vector3.zero);
+            modes[i] = new FNUISettings.ToggleDisplayMode { name = "preset " + Presets[i], button = PresetButtons[i], distanceBetweenLens = Presets[i] };
+        }
+        Scenes.With<FNUISettings>(SettingsPage).displayModes = modes;
+        ClubPage = Scenes.Make("club", panel.transform, Vector3.zero);
+        ClubPage.SetActive(false);
+        UserPage = Scenes.Make("user", panel.transform, Vector3.zero);
+        for (int i = 0; i < Grabs.Length; i++)
+        {
+            var type = (FNUIApiGrab.EGrabType)i;
+            var label = Scenes.Make(type.ToString(), UserPage.transform, Vector3.zero);
+            Grabs[i] = Scenes.With<Text>(label);
+            Scenes.With<Image>(Scenes.Make("image", label.transform, Vector3.zero)).enabled = false;
+            Scenes.With<FNUIApiGrab>(label).grabType = type;
+        }
+        BuyButton = Scenes.Make("buy", UserPage.transform, Vector3.zero);
+        var badge = Scenes.Make("badge", BuyButton.transform, Vector3.zero);
+        var buy = Scenes.With<FNUIBuyButton>(BuyButton);
+        buy.PriceText = Scenes.With<Text>(Scenes.Make("price", BuyButton.transform, Vector3.zero));
+        buy.DiscountBadge = badge;
+        buy.DiscountValueText = Scenes.With<Text>(Scenes.Make("discount", badge.transform, Vector3.zero));
+        buy.FullPriceValueText = Scenes.With<Text>(Scenes.Make("fullprice", BuyButton.transform, Vector3.zero));
+        InApp = Scenes.Make("inapp", UserPage.transform, Vector3.zero);
+        Scenes.With<Image>(InApp);
+        Scenes.With<InAppButton>(InApp).InappID = "extra_level";
+        var title = Scenes.Make("title", UserPage.transform, Vector3.zero);
+        Title = Scenes.With<Text>(title);
+        Scenes.With<TextLocalization>(title).Key = "trial_ended";
+        var menu = Scenes.With<FNUIBase>(Menu);
+        menu.SettingsPanel = SettingsPage;
+        menu.SyranexClubPanel = ClubPage;
+        menu.FreemiumRoot = FreemiumRoot;
+        menu.AnimationFrames = 31;
+        menu.SetupTex = new Texture2D(1, 1);
+        menu.lineTex = new Texture2D(1, 1);
+        menu.mainUIgo = Scenes.With<RawImage>(FreemiumRoot);
+        menu.alphaPanel = Scenes.With<CanvasGroup>(panel);
+        menu.AppVersionText = AppVersion;
+        Scenes.With<FNUIUserPanel>(Menu).UserPage = UserPage;
+        Scenes.With<VR_canvasUIcontroller>(Menu).EventSystem = EventSystem;
+        Menu.SetActive(true);
+        Ads = Scenes.Make("GoogleAds", null, Vector3.zero);
+        Scenes.With<GoogleAdsScript>(Ads);
+        Scenes.With<DebugDevice>(Ads);
+        Scenes.With<LibTest>(Ads);
     }
 }
 

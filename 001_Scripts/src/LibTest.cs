@@ -3,7 +3,6 @@ using UnityEngine.SceneManagement;
 using System.Collections.Generic;
 using System.Linq;
 using Assets.SyranexAPI.Scripts.UI.Components;
-using UnityEngineInternal;
 
 /// <summary>
 /// Calls the Android notification plugin's static generateNotification with activity, an int,

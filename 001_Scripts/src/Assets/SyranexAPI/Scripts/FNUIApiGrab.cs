@@ -21,9 +21,8 @@ namespace Assets.SyranexAPI.Scripts
 
         void Awake()
         {
-            // A single value can't equal both members, so this condition is never true and the
-            // handler is never subscribed.
-            if (grabType == EGrabType.FullGamePrice && grabType == EGrabType.DiscountBadge)
+            // The price can arrive after the label is enabled; the handler writes it then.
+            if (grabType == EGrabType.FullGamePrice)
             {
                 SyranexAPIBilling.FullGamePurchaseTargetUpdated += OnFullGamePurchaseTargetUpdated;
             }

@@ -5,6 +5,8 @@ using LitJson;
 
 namespace Assets.SyranexAPI.Scripts.SyranexLocalization
 {
+    public delegate void Localize();
+
     /// <summary>
     /// A process-wide key-to-text table that is filled from the server's JSON reply.
     /// </summary>
@@ -25,8 +27,7 @@ namespace Assets.SyranexAPI.Scripts.SyranexLocalization
 
         /// <summary>
         /// Only a reply whose "status" is "success" is loaded. Listeners are notified either way.
-        /// Dictionary.Add throws on a key that is already present, so loading a second language
-        /// into the same table fails.
+        /// A later language replaces the texts of the keys it holds.
         /// </summary>
         public static void SetLanguage(string localizationJson)
         {
@@ -36,7 +37,7 @@ namespace Assets.SyranexAPI.Scripts.SyranexLocalization
                 foreach (var item in data["data"].Keys)
                 {
                     // Turns the two-character sequence backslash-n into a real line break.
-                    dictionary.Add(item, data["data"][item].ToString().Replace("\\n", "\n"));
+                    dictionary[item] = data["data"][item].ToString().Replace("\\n", "\n");
                 }
             }
 
