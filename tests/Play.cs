@@ -1,4 +1,8 @@
 using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Text.RegularExpressions;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
@@ -15,6 +19,38 @@ public static class Play
         Scenes.Install();
         SceneManager.LoadScene(4);
         return Scenes.Level;
+    }
+
+    /// <summary>Starts scene 0 against the server; a fresh start has no saved values and no cache.</summary>
+    public static Loader Loader(ApiServer server, bool fresh = true)
+    {
+        Engine.Reset();
+        if (fresh)
+        {
+            PlayerPrefs.DeleteAll();
+            Engine.DataPath = Path.Combine(Path.GetTempPath(), "tests-" + Guid.NewGuid().ToString("N"));
+            Engine.Language = null;
+        }
+        Scenes.ApiUrl = server.Url;
+        Scenes.Install();
+        SceneManager.LoadScene(0);
+        return Scenes.Loader;
+    }
+
+    /// <summary>The events that reached the server, each as its type and parameters.</summary>
+    public static List<string> Events(ApiServer server)
+    {
+        return server.Requests.Where(r => r.StartsWith("event?")).Select(r => Regex.Replace(r.Substring(6), "&(p\\d=)?(?=&|$)|&device=.*", "")).ToList();
+    }
+
+    /// <summary>What the program writes to the log while the action runs.</summary>
+    public static string Log(Action action)
+    {
+        TextWriter console = Console.Out;
+        var log = new StringWriter();
+        Console.SetOut(log);
+        try { action(); } finally { Console.SetOut(console); }
+        return log.ToString();
     }
 
     /// <summary>Frames, the head on the target, until the condition holds; false when time runs out.</summary>
