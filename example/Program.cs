@@ -2,6 +2,8 @@ using System;
 using System.Linq;
 using System.Text.RegularExpressions;
 using Assets.SyranexAPI.Scripts;
+using Assets.SyranexAPI.Scripts.UI;
+using UnityEngine.UI;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 
@@ -34,7 +36,31 @@ public static class Program
             Say("Cross-promo banner " + e.LoadedBanner.BannerID + " loaded: " + e.LoadedBanner.Type +
                 (image == null ? "" : ", " + image.BannerImage.width + "x" + image.BannerImage.height + " image") + ", link " + e.LoadedBanner.LinkURI);
         };
-        watch.Run(1);
+        watch.Run(0.7f);
+        watch.ShowUserPage();
+        Say("The player closes the menu");
+        loader.Menu.GetComponent<FNUIBase>().OnCloseUpwardButtonclick();
+        watch.Run(0.7f);
+        Say("The player clicks the gear button");
+        Engine.Click(Screen.width / 2f, Screen.height - 0.04f * Screen.width);
+        watch.Run(0.7f);
+        Say("The player opens the club page, then the settings page");
+        loader.Menu.GetComponent<FNUIBase>().OnSyranexClubToggleClick();
+        watch.Run(0.1f);
+        loader.Menu.GetComponent<FNUIBase>().OnSettinsToggleClick();
+        watch.Run(0.1f);
+        for (int i = 0; i < 2; i++)
+        {
+            Say("The player steps the lens preset");
+            loader.SettingsPage.GetComponent<FNUISettings>().NextDisplayMode();
+            watch.Run(0.1f);
+        }
+        for (int i = 0; i < 2; i++)
+        {
+            Say("The player clicks the in-app button");
+            loader.InApp.GetComponent<InAppButton>().OnButtonClick();
+            watch.Run(0.1f);
+        }
         Say("The loader requests a cross-promo banner for placement 1");
         SyranexAdsManager.Instance.RequestBanner(1);
         watch.Run(10);
@@ -72,7 +98,9 @@ public class LoaderWatch
     private readonly Loader loader;
     private readonly ApiServer server;
     private int requests;
-    private bool menu, eventSystem;
+    private bool menu, eventSystem, club;
+    private int preset = -1;
+    private Color inApp;
     private string title = "";
 
     public LoaderWatch(Loader loader, ApiServer server)
@@ -91,6 +119,16 @@ public class LoaderWatch
         }
     }
 
+    public void ShowUserPage()
+    {
+        Program.Say("The user page: " + string.Join(", ", loader.Grabs.Select(g => g.name + " \"" + g.text + "\"" +
+            (g.GetComponentInChildren<Image>().enabled ? " (image on)" : ""))));
+        FNUIBuyButton buy = loader.BuyButton.GetComponent<FNUIBuyButton>();
+        Program.Say("The buy button: price \"" + buy.PriceText.text + "\", badge " + (buy.DiscountBadge.activeSelf ? "on" : "off") +
+            " \"" + buy.DiscountValueText.text + "\", full price \"" + buy.FullPriceValueText.text + "\"");
+        Program.Say("The app version reads \"" + loader.AppVersion.text + "\"");
+    }
+
     private void Report()
     {
         foreach (var request in server.Requests.Skip(requests))
@@ -105,6 +143,16 @@ public class LoaderWatch
         }
         if (LevelWatch.Changed(ref menu, loader.FreemiumRoot.activeSelf)) Program.Say(menu ? "The menu opens" : "The menu closes");
         if (LevelWatch.Changed(ref eventSystem, loader.EventSystem.activeSelf)) Program.Say("The menu's event system is " + (eventSystem ? "on" : "off"));
+        if (LevelWatch.Changed(ref club, loader.ClubPage.activeSelf)) Program.Say("The menu shows the " + (club ? "club" : "settings") + " page");
+        int preset = Array.FindIndex(loader.PresetButtons, b => b.activeInHierarchy);
+        if (preset != this.preset && preset >= 0)
+        {
+            this.preset = preset;
+            Program.Say("Lens preset " + Loader.Presets[preset] + " shown; lens distance " + SyranexController.distanceBetweenLens +
+                ", saved FIB_lensDistance " + (PlayerPrefs.HasKey("FIB_lensDistance") ? PlayerPrefs.GetFloat("FIB_lensDistance").ToString() : "none"));
+        }
+        Color inApp = loader.InApp.GetComponent<Image>().color;
+        if (inApp != this.inApp && loader.InApp.activeInHierarchy) Program.Say("The in-app button is " + ((this.inApp = inApp) == Color.green ? "green (bought)" : inApp == Color.white ? "white (not bought)" : inApp.ToString()));
         if (title != loader.Title.text)
         {
             title = loader.Title.text;
