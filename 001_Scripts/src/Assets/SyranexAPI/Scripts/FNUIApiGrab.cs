@@ -47,7 +47,7 @@ namespace Assets.SyranexAPI.Scripts
 
         /// <summary>
         /// Values are read only when the component is enabled, so later data changes don't show
-        /// until it is enabled again.
+        /// until it is enabled again; only a FullGamePrice label also takes a price that arrives later.
         /// </summary>
         void OnEnable()
         {
