@@ -28,8 +28,6 @@ namespace UnityEngine
 
         internal static float Now { get { return (float)(frame * 0.02m); } }
 
-        public static int FrameCount { get { return frame; } }
-
         /// <summary>The folder of Application.persistentDataPath; a new one for each run unless set.</summary>
         public static string DataPath
         {

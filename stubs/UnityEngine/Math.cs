@@ -74,8 +74,6 @@ namespace UnityEngine
             N.Vector3 t = N.Vector3.Transform(v.ToNumerics(), r.q);
             return new Vector3(t.X, t.Y, t.Z);
         }
-
-        public override string ToString() { return eulerAngles.ToString(); }
     }
 
     public struct Color
