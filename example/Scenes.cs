@@ -41,11 +41,6 @@ public static class Scenes
         go.transform.localPosition = position;
         return go;
     }
-
-    public static T With<T>(GameObject go) where T : Component, new()
-    {
-        return go.AddComponent<T>();
-    }
 }
 
 /// <summary>Scene 0: the loader, with the SDK on a kept object and its overlay menu.</summary>
@@ -61,17 +56,17 @@ public class Loader
     public Loader(string apiUrl)
     {
         Sdk = Scenes.Make("Syranex", null, Vector3.zero);
-        Scenes.With<SyranexAPI>(Sdk).ApiUrl = apiUrl;
-        Scenes.With<SyranexAPIEvents>(Sdk);
-        Scenes.With<SyranexAPIBilling>(Sdk);
-        Scenes.With<SyranexAdsManager>(Sdk);
+        Sdk.AddComponent<SyranexAPI>().ApiUrl = apiUrl;
+        Sdk.AddComponent<SyranexAPIEvents>();
+        Sdk.AddComponent<SyranexAPIBilling>();
+        Sdk.AddComponent<SyranexAdsManager>();
         Menu = Scenes.Make("FNUI", null, Vector3.zero);
         Menu.SetActive(false);
         EventSystem = Scenes.Make("EventSystem", Menu.transform, Vector3.zero);
         FreemiumRoot = Scenes.Make("FreemiumRoot", Menu.transform, Vector3.zero);
         FreemiumRoot.SetActive(false);
         var panel = Scenes.Make("panel", FreemiumRoot.transform, Vector3.zero);
-        AppVersion = Scenes.With<Text>(Scenes.Make("version", panel.transform, Vector3.zero));
+        AppVersion = Scenes.Make("version", panel.transform, Vector3.zero).AddComponent<Text>();
         SettingsPage = Scenes.Make("settings", panel.transform, Vector3.zero);
         var modes = new FNUISettings.ToggleDisplayMode[Presets.Length];
         for (int i = 0; i < Presets.Length; i++)
@@ -79,7 +74,7 @@ public class Loader
             PresetButtons[i] = Scenes.Make("preset_" + Presets[i], SettingsPage.transform, Vector3.zero);
             modes[i] = new FNUISettings.ToggleDisplayMode { name = "preset " + Presets[i], button = PresetButtons[i], distanceBetweenLens = Presets[i] };
         }
-        Scenes.With<FNUISettings>(SettingsPage).displayModes = modes;
+        SettingsPage.AddComponent<FNUISettings>().displayModes = modes;
         ClubPage = Scenes.Make("club", panel.transform, Vector3.zero);
         ClubPage.SetActive(false);
         UserPage = Scenes.Make("user", panel.transform, Vector3.zero);
@@ -87,40 +82,40 @@ public class Loader
         {
             var type = (FNUIApiGrab.EGrabType)i;
             var label = Scenes.Make(type.ToString(), UserPage.transform, Vector3.zero);
-            Grabs[i] = Scenes.With<Text>(label);
-            Scenes.With<Image>(Scenes.Make("image", label.transform, Vector3.zero)).enabled = false;
-            Scenes.With<FNUIApiGrab>(label).grabType = type;
+            Grabs[i] = label.AddComponent<Text>();
+            Scenes.Make("image", label.transform, Vector3.zero).AddComponent<Image>().enabled = false;
+            label.AddComponent<FNUIApiGrab>().grabType = type;
         }
         BuyButton = Scenes.Make("buy", UserPage.transform, Vector3.zero);
         var badge = Scenes.Make("badge", BuyButton.transform, Vector3.zero);
-        var buy = Scenes.With<FNUIBuyButton>(BuyButton);
-        buy.PriceText = Scenes.With<Text>(Scenes.Make("price", BuyButton.transform, Vector3.zero));
+        var buy = BuyButton.AddComponent<FNUIBuyButton>();
+        buy.PriceText = Scenes.Make("price", BuyButton.transform, Vector3.zero).AddComponent<Text>();
         buy.DiscountBadge = badge;
-        buy.DiscountValueText = Scenes.With<Text>(Scenes.Make("discount", badge.transform, Vector3.zero));
-        buy.FullPriceValueText = Scenes.With<Text>(Scenes.Make("fullprice", BuyButton.transform, Vector3.zero));
+        buy.DiscountValueText = Scenes.Make("discount", badge.transform, Vector3.zero).AddComponent<Text>();
+        buy.FullPriceValueText = Scenes.Make("fullprice", BuyButton.transform, Vector3.zero).AddComponent<Text>();
         InApp = Scenes.Make("inapp", UserPage.transform, Vector3.zero);
-        Scenes.With<Image>(InApp);
-        Scenes.With<InAppButton>(InApp).InappID = "extra_level";
+        InApp.AddComponent<Image>();
+        InApp.AddComponent<InAppButton>().InappID = "extra_level";
         var title = Scenes.Make("title", UserPage.transform, Vector3.zero);
-        Title = Scenes.With<Text>(title);
-        Scenes.With<TextLocalization>(title).Key = "trial_ended";
-        var menu = Scenes.With<FNUIBase>(Menu);
+        Title = title.AddComponent<Text>();
+        title.AddComponent<TextLocalization>().Key = "trial_ended";
+        var menu = Menu.AddComponent<FNUIBase>();
         menu.SettingsPanel = SettingsPage;
         menu.SyranexClubPanel = ClubPage;
         menu.FreemiumRoot = FreemiumRoot;
         menu.AnimationFrames = 31;
         menu.SetupTex = new Texture2D(1, 1);
         menu.lineTex = new Texture2D(1, 1);
-        menu.mainUIgo = Scenes.With<RawImage>(FreemiumRoot);
-        menu.alphaPanel = Scenes.With<CanvasGroup>(panel);
+        menu.mainUIgo = FreemiumRoot.AddComponent<RawImage>();
+        menu.alphaPanel = panel.AddComponent<CanvasGroup>();
         menu.AppVersionText = AppVersion;
-        Scenes.With<FNUIUserPanel>(Menu).UserPage = UserPage;
-        Scenes.With<VR_canvasUIcontroller>(Menu).EventSystem = EventSystem;
+        Menu.AddComponent<FNUIUserPanel>().UserPage = UserPage;
+        Menu.AddComponent<VR_canvasUIcontroller>().EventSystem = EventSystem;
         Menu.SetActive(true);
         Ads = Scenes.Make("GoogleAds", null, Vector3.zero);
-        Scenes.With<GoogleAdsScript>(Ads);
-        Scenes.With<DebugDevice>(Ads);
-        Scenes.With<LibTest>(Ads);
+        Ads.AddComponent<GoogleAdsScript>();
+        Ads.AddComponent<DebugDevice>();
+        Ads.AddComponent<LibTest>();
     }
 }
 
@@ -133,7 +128,7 @@ public class Level
         new Vector3(12, 0, 120), new Vector3(0, 0, 150), new Vector3(-10, 0, 180), new Vector3(0, 0, 210)
     };
 
-    public readonly GameObject Rig, Head, Aim, Starter, StarterImage, Runner, RunnerModel, RunnerGroup, Blood, Glow, Colt, Game, Tumbleweed, Meter, Screen, BlueTest, Sign;
+    public readonly GameObject Rig, Head, Starter, StarterImage, Runner, RunnerModel, RunnerGroup, Blood, Glow, Colt, Game, Tumbleweed, Meter, BlueTest, Sign;
     public readonly List<GameObject> Targets = new List<GameObject>();
     public readonly Dictionary<string, AudioSource> Sounds = new Dictionary<string, AudioSource>();
     public readonly GameObject[] Points = new GameObject[8];
@@ -143,26 +138,26 @@ public class Level
         int cowboysLayer = LayerMask.NameToLayer("cowboys");
         Rig = Scenes.Make("VR_Camera", null, new Vector3(0, 0, -5));
         Head = Scenes.Make("VRCamera", Rig.transform, new Vector3(0, 1.5f, 0));
-        Aim = Scenes.Make("pricel", Head.transform, new Vector3(0, 0, 1));
+        Scenes.Make("pricel", Head.transform, new Vector3(0, 0, 1));
         Colt = Scenes.Make("coltroot", Head.transform, new Vector3(0.3f, -0.3f, 0.5f));
         Glow = Scenes.Make("fireglow", Colt.transform, new Vector3(0, 0, 0.4f));
-        Scenes.With<Renderer>(Glow).enabled = false;
+        Glow.AddComponent<Renderer>().enabled = false;
         Scenes.Make("start", null, Checkpoints[0]);
         foreach (var sound in new[] { "shot", "shot2", "scream", "scream_2", "scream_3", "ha_1", "ha_3", "ha_7", "bell" })
         {
-            Sounds[sound] = Scenes.With<AudioSource>(Scenes.Make(sound, null, Vector3.zero));
+            Sounds[sound] = Scenes.Make(sound, null, Vector3.zero).AddComponent<AudioSource>();
             Sounds[sound].clip = new AudioClip { name = sound };
         }
         for (int i = 0; i < 8; i++)
         {
             Points[i] = Scenes.Make("point_" + (i + 1), null, Checkpoints[i] + new Vector3(0, 3, 0));
-            Scenes.With<Renderer>(Points[i]);
+            Points[i].AddComponent<Renderer>();
         }
         for (int i = 0; i < 7; i++)
         {
             var path = Scenes.Make("path_" + (i + 1), null, Checkpoints[i]);
             path.SetActive(false);
-            var nodes = Scenes.With<iTweenPath>(path);
+            var nodes = path.AddComponent<iTweenPath>();
             nodes.pathName = "path_" + (i + 1);
             nodes.nodes = new List<Vector3> { Checkpoints[i], (Checkpoints[i] + Checkpoints[i + 1]) / 2 + new Vector3(3, 0, 0), Checkpoints[i + 1] };
             path.SetActive(true);
@@ -177,46 +172,45 @@ public class Level
         Runner = Scenes.Make("cowboyrun", RunnerGroup.transform, new Vector3(10, 1.5f, 25));
         Runner.SetActive(false);
         Runner.layer = cowboysLayer;
-        Scenes.With<SphereCollider>(Runner);
-        Scenes.With<Renderer>(Runner);
+        Runner.AddComponent<SphereCollider>();
+        Runner.AddComponent<Renderer>();
         RunnerModel = Scenes.Make("cowboy", Runner.transform, Vector3.zero);
-        Scenes.With<Renderer>(RunnerModel).enabled = false;
-        Scenes.With<SkeletonAnimation>(RunnerModel).state.SetAnimation(0, "idle", true);
-        var run = Scenes.With<CowboyRun>(Runner);
+        RunnerModel.AddComponent<Renderer>().enabled = false;
+        RunnerModel.AddComponent<SkeletonAnimation>().state.SetAnimation(0, "idle", true);
+        var run = Runner.AddComponent<CowboyRun>();
         run.timer = 2;
         run.axis = new Vector3(1, 0, 0);
         Runner.SetActive(true);
         Targets.Add(Runner);
-        foreach (var t in Targets.Where(t => t != Runner)) Scenes.With<SkeletonAnimation>(t).state.SetAnimation(0, "idle", true);
-        Scenes.With<lookAt_cowboy>(Targets[1]);
+        foreach (var t in Targets.Where(t => t != Runner)) t.AddComponent<SkeletonAnimation>().state.SetAnimation(0, "idle", true);
+        Targets[1].AddComponent<lookAt_cowboy>();
         Blood = Scenes.Make("myblood", Head.transform, new Vector3(0, 0, 0.3f));
-        Scenes.With<Renderer>(Blood).material.color = new Color(1, 0, 0, 0);
+        Blood.AddComponent<Renderer>().material.color = new Color(1, 0, 0, 0);
         var shot = Prefab("gunfire");
-        Scenes.With<gunfire>(shot);
+        shot.AddComponent<gunfire>();
         Engine.RegisterPrefab("Prefabs/gunfire", shot);
         var blood = Prefab("Blood_Around");
-        Scenes.With<DeadTime>(blood).deadTime = 2;
+        blood.AddComponent<DeadTime>().deadTime = 2;
         Engine.RegisterPrefab("Prefabs/Blood_Around", blood);
         Sign = Scenes.Make("sign", null, new Vector3(-3, 2, 6));
-        Scenes.With<lookAt>(Sign);
+        Sign.AddComponent<lookAt>();
         Tumbleweed = Scenes.Make("perekatipole", null, new Vector3(10, 0.3f, 18));
-        Scenes.With<perekatipole>(Tumbleweed);
+        Tumbleweed.AddComponent<perekatipole>();
         Meter = Scenes.Make("micmeter", Head.transform, new Vector3(-0.4f, -0.3f, 0.6f));
-        Scenes.With<ScaleObject>(Meter);
+        Meter.AddComponent<ScaleObject>();
         BlueTest = Scenes.Make("bluetest", null, new Vector3(0, 1.5f, 2));
-        Screen = Scenes.Make("webtex", null, Vector3.zero);
-        Scenes.With<webtexr>(Screen);
+        Scenes.Make("webtex", null, Vector3.zero).AddComponent<webtexr>();
         Game = Scenes.Make("game", null, Vector3.zero);
-        Scenes.With<LevelStarter>(Game);
-        Scenes.With<fps>(Game).vrCamera = Head.transform;
+        Game.AddComponent<LevelStarter>();
+        Game.AddComponent<fps>().vrCamera = Head.transform;
     }
 
     private static GameObject Target(string name, Transform parent, Vector3 position, int layer)
     {
         var target = Scenes.Make(name, parent, position);
         target.layer = layer;
-        Scenes.With<SphereCollider>(target).radius = 0.6f;
-        Scenes.With<Renderer>(target);
+        target.AddComponent<SphereCollider>().radius = 0.6f;
+        target.AddComponent<Renderer>();
         return target;
     }
 
@@ -225,7 +219,7 @@ public class Level
     {
         var prefab = Scenes.Make(name, null, Vector3.zero);
         prefab.SetActive(false);
-        Scenes.With<Renderer>(prefab);
+        prefab.AddComponent<Renderer>();
         return prefab;
     }
 }

@@ -37,6 +37,12 @@ public static class Play
         return Scenes.Loader;
     }
 
+    /// <summary>The server stand-in's status reply with one field changed.</summary>
+    public static string Status(string field, string value)
+    {
+        return File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "server", "status")).Replace(field, value);
+    }
+
     /// <summary>The events that reached the server, each as its type and parameters.</summary>
     public static List<string> Events(ApiServer server)
     {

@@ -8,8 +8,6 @@ using Xunit;
 
 public class LabelTests
 {
-    private const string Open = "{\"status\":\"success\",\"data\":{\"userName\":\"Guest\",\"discountPercent\":20,\"purchased\":false,\"premiumCode\":false,\"trialEnded\":false,\"inApps\":[]}}";
-
     [Fact]
     public void TheUserPageShowsTheAccountAndThePrices()
     {
@@ -42,7 +40,7 @@ public class LabelTests
     {
         using (var server = new ApiServer())
         {
-            server.SetAnswer("status", Open);
+            server.SetAnswer("status", Play.Status("\"trialEnded\":true", "\"trialEnded\":false"));
             Loader loader = Play.Loader(server);
             Engine.Click(Screen.width / 2f, Screen.height - 10);
             Engine.Frame();
@@ -128,7 +126,7 @@ public class InAppButtonTests
     {
         using (var server = new ApiServer())
         {
-            server.SetAnswer("status", "{\"status\":\"success\",\"data\":{\"userName\":\"Guest\",\"discountPercent\":0,\"purchased\":false,\"premiumCode\":false,\"trialEnded\":true,\"inApps\":[\"extra_level\"]}}");
+            server.SetAnswer("status", Play.Status("\"inApps\":[]", "\"inApps\":[\"extra_level\"]"));
             Loader loader = Play.Loader(server);
             Play.Run(0.2f);
             Assert.Equal(Color.green, loader.InApp.GetComponent<Image>().color);
@@ -154,13 +152,13 @@ public class GoogleAdsTests
     }
 
     [Theory]
-    [InlineData("\"purchased\":true,\"premiumCode\":false")]
-    [InlineData("\"purchased\":false,\"premiumCode\":true")]
-    public void NoBannerOncePaidOrPremium(string paid)
+    [InlineData("\"purchased\":false", "\"purchased\":true")]
+    [InlineData("\"premiumCode\":false", "\"premiumCode\":true")]
+    public void NoBannerOncePaidOrPremium(string field, string paid)
     {
         using (var server = new ApiServer())
         {
-            server.SetAnswer("status", "{\"status\":\"success\",\"data\":{\"userName\":\"Guest\",\"discountPercent\":0," + paid + ",\"trialEnded\":false,\"inApps\":[]}}");
+            server.SetAnswer("status", Play.Status(field, paid));
             Play.Loader(server);
             Play.Run(0.2f);
             string log = Play.Log(() => SceneManager.LoadScene(0));

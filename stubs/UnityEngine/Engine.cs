@@ -146,8 +146,7 @@ namespace UnityEngine
             if (method == null || target.destroyed) return;
             try
             {
-                object result = method.Invoke(target, null);
-                if (result is IEnumerator routine && target is MonoBehaviour mb) StartCoroutine(mb, routine);
+                method.Invoke(target, null);
             }
             catch (TargetInvocationException e)
             {
