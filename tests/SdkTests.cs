@@ -21,8 +21,9 @@ public class StartUpTests
             Assert.True(loader.FreemiumRoot.activeSelf);
             Assert.Equal(new[] { "type=1&p0=Trial&p1=End&session=", "type=0&p0=Trial&p1=End&p2=True&session=" }, Play.Events(server));
             Play.Loader(server, false);
+            SceneManager.LoadScene(0);
             Play.Run(0.2f);
-            Assert.Equal("type=0&p0=Trial&p1=End&p2=False&session=", Play.Events(server).Last());
+            Assert.Equal(new[] { "type=1&p0=Trial&p1=End&session=", "type=0&p0=Trial&p1=End&p2=False&session=" }, Play.Events(server).Skip(2));
         }
     }
 

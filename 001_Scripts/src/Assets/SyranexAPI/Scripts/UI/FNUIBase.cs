@@ -34,8 +34,8 @@ namespace Assets.SyranexAPI.Scripts.UI
         }
 
         /// <summary>
-        /// The first instance becomes the singleton. A duplicate removes only its own component,
-        /// but Init below still runs and subscribes again.
+        /// The first instance becomes the singleton. A duplicate removes only its own component
+        /// and does not run Init, so it never subscribes.
         /// </summary>
         void Awake()
         {
@@ -51,7 +51,10 @@ namespace Assets.SyranexAPI.Scripts.UI
 
             DontDestroyOnLoad(gameObject);
 
-            Init();
+            if (Instance == this)
+            {
+                Init();
+            }
 
 
         }
