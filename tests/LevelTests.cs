@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -104,6 +105,21 @@ public class CowboyRunTests
         Assert.Equal(0f, level.Blood.GetComponent<Renderer>().material.color.a, 3);
         Assert.True(Play.Until(() => Object.FindObjectOfType<gunfire>() != null, 1));
         Assert.Equal(6f, Time.time, 2);
+    }
+
+    [Fact]
+    public void AReEnabledStandingRunnerKeepsOneFireLoop()
+    {
+        Level level = Play.Level();
+        Assert.True(Play.Until(() => Object.FindObjectOfType<gunfire>() != null, 5));
+        Play.Run(1);
+        level.Runner.SetActive(false);
+        level.Runner.GetComponent<CowboyRun>().stand = 1;
+        level.Runner.SetActive(true);
+        var shots = new HashSet<gunfire>();
+        Play.Until(() => { shots.Add(Object.FindObjectOfType<gunfire>()); return false; }, 10.5f);
+        shots.Remove(null);
+        Assert.Equal(5, shots.Count);
     }
 
     [Fact]

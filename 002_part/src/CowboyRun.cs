@@ -21,8 +21,8 @@ public class CowboyRun : MonoBehaviour
     public virtual void OnEnable()
     {
         // With stand set to 1, firing starts ten seconds after enabling, independent of the run-in
-        // move.
-        if (this.stand == 1)
+        // move, unless a fire loop is already armed.
+        if (this.stand == 1 && !IsInvoking("Gunfire"))
         {
             Invoke("Gunfire", (float) 10);
         }
@@ -128,7 +128,8 @@ public class CowboyRun : MonoBehaviour
             this.snd_ha3.Play();
         }
 
-        this.Gunfire();
+        // Only one fire loop runs: with stand 1 or after a re-enable it may be armed already.
+        if (!IsInvoking("Gunfire")) this.Gunfire();
     }
 
     /// <summary>

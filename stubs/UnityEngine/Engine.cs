@@ -188,6 +188,11 @@ namespace UnityEngine
             invokes.Add(Tuple.Create(owner, name, Now + seconds));
         }
 
+        internal static bool IsInvoking(MonoBehaviour owner, string name)
+        {
+            return invokes.Any(i => ReferenceEquals(i.Item1, owner) && i.Item2 == name);
+        }
+
         internal static void DestroyLater(Object obj, float seconds)
         {
             if (obj) destroys.Add(Tuple.Create(obj, Now + seconds));

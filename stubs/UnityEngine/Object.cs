@@ -98,6 +98,8 @@ namespace UnityEngine
 
         public void Invoke(string methodName, float time) { Engine.Invoke(this, methodName, time); }
 
+        public bool IsInvoking(string methodName) { return Engine.IsInvoking(this, methodName); }
+
         public static void print(object message) { Debug.Log(message); }
     }
 
