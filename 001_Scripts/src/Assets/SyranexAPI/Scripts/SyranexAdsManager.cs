@@ -176,10 +176,10 @@ namespace Assets.SyranexAPI.Scripts
                             (SyranexAPIEvents.EventType) CrossPromoEvent.Decodeerror,
                             decodeErrorParams,
                             String.Empty);
-                        // After a decode error CurrentBanner is null when OnBannerLoadedEvent runs
-                        // below, so listeners receive a null banner.
+                        // A banner that can't be decoded is never reported as loaded.
                         CurrentBanner = null;
                         LoadNextLevel();
+                        return;
                     }
                     break;
                 case BannerType.FullscreenVideo:
