@@ -19,49 +19,38 @@ public class gunfire : UnityEngine.MonoBehaviour
 		// fired.
 		snd_fire.gameObject.transform.position = this.transform.position;
 		snd_fire.Play();
-		UnityEngine.GameObject moveObject = this.gameObject;
-		Boo.Lang.Hash moveArgs = new Boo.Lang.Hash();
-		((Hashtable)moveArgs).Add((object)"x", (object)target.transform.position.x);
-		((Hashtable)moveArgs).Add((object)"z", (object)target.transform.position.z);
-		((Hashtable)moveArgs).Add((object)"y", (object)(target.transform.position.y - 0.2f));
-		((Hashtable)moveArgs).Add((object)"time", (object)0.3f);
-		((Hashtable)moveArgs).Add((object)"islocal", (object)bool.Parse("true"));
-		((Hashtable)moveArgs).Add((object)"easetype", (object)("linear"));
-		((Hashtable)moveArgs).Add((object)"onComplete", (object)("Stop"));
-		iTween.MoveTo(moveObject, (Hashtable)moveArgs);
-		UnityEngine.GameObject scaleObject = this.gameObject;
-		Boo.Lang.Hash scaleArgs = new Boo.Lang.Hash();
-		((Hashtable)scaleArgs).Add((object)"x", (object)0);
-		((Hashtable)scaleArgs).Add((object)"z", (object)0);
-		((Hashtable)scaleArgs).Add((object)"y", (object)0);
-		((Hashtable)scaleArgs).Add((object)"time", (object)0.1f);
-		((Hashtable)scaleArgs).Add((object)"islocal", (object)bool.Parse("true"));
-		((Hashtable)scaleArgs).Add((object)"easetype", (object)("linear"));
+		Hashtable moveArgs = new Hashtable();
+		moveArgs.Add("x", target.transform.position.x);
+		moveArgs.Add("z", target.transform.position.z);
+		moveArgs.Add("y", target.transform.position.y - 0.2f);
+		moveArgs.Add("time", 0.3f);
+		moveArgs.Add("islocal", true);
+		moveArgs.Add("easetype", "linear");
+		moveArgs.Add("onComplete", "Stop");
+		iTween.MoveTo(this.gameObject, moveArgs);
+		Hashtable scaleArgs = new Hashtable();
+		scaleArgs.Add("x", 0);
+		scaleArgs.Add("z", 0);
+		scaleArgs.Add("y", 0);
+		scaleArgs.Add("time", 0.1f);
+		scaleArgs.Add("islocal", true);
+		scaleArgs.Add("easetype", "linear");
 		// Runs alongside the move, so the shot shrinks to zero within the first 0.1 s of its 0.3 s
 		// flight.
-		iTween.ScaleTo(scaleObject, (Hashtable)scaleArgs);
+		iTween.ScaleTo(this.gameObject, scaleArgs);
 	}
 	public virtual void FixedUpdate()
 	{
 		// Once x scale is at or below 0.2 nothing is changed; above that, x and y each lose 0.3
 		// per physics step, e.g. 1.0 becomes 0.7 then 0.4 then 0.1.
-		if (this.transform.localScale.x <= 0.2f)
+		if (this.transform.localScale.x > 0.2f)
 		{
-		}
-		else
-		{
-			float x;
-			UnityEngine.Vector3 scale;
-			float y;
-			UnityEngine.Vector3 scale_1;
-			x = this.transform.localScale.x - 0.3f;
-			scale = this.transform.localScale;
-			scale.x = x;
+			UnityEngine.Vector3 scale = this.transform.localScale;
+			scale.x -= 0.3f;
 			this.transform.localScale = scale;
-			y = this.transform.localScale.y - 0.3f;
-			scale_1 = this.transform.localScale;
-			scale_1.y = y;
-			this.transform.localScale = scale_1;
+			scale = this.transform.localScale;
+			scale.y -= 0.3f;
+			this.transform.localScale = scale;
 		}
 	}
 	public virtual void Stop()

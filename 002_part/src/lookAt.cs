@@ -14,17 +14,11 @@ public class lookAt : UnityEngine.MonoBehaviour
 	public virtual void Update()
 	{
 		this.transform.LookAt(target);
-		int x;
-		UnityEngine.Vector3 eulerAngles;
-		x = 0;
-		eulerAngles = this.transform.eulerAngles;
-		eulerAngles.x = x;
+		UnityEngine.Vector3 eulerAngles = this.transform.eulerAngles;
+		eulerAngles.x = 0;
 		this.transform.eulerAngles = eulerAngles;
-		int z;
-		UnityEngine.Vector3 eulerAngles_1;
-		z = 0;
-		eulerAngles_1 = this.transform.eulerAngles;
-		eulerAngles_1.z = z;
-		this.transform.eulerAngles = eulerAngles_1;
+		eulerAngles = this.transform.eulerAngles;
+		eulerAngles.z = 0;
+		this.transform.eulerAngles = eulerAngles;
 	}
 }

@@ -15,23 +15,14 @@ public class lookAt_cowboy : UnityEngine.MonoBehaviour
 	public virtual void Update()
 	{
 		this.transform.LookAt(target);
-		int x;
-		UnityEngine.Vector3 eulerAngles;
-		x = 0;
-		eulerAngles = this.transform.eulerAngles;
-		eulerAngles.x = x;
+		UnityEngine.Vector3 eulerAngles = this.transform.eulerAngles;
+		eulerAngles.x = 0;
 		this.transform.eulerAngles = eulerAngles;
-		int z;
-		UnityEngine.Vector3 eulerAngles_1;
-		z = 0;
-		eulerAngles_1 = this.transform.eulerAngles;
-		eulerAngles_1.z = z;
-		this.transform.eulerAngles = eulerAngles_1;
-		float y;
-		UnityEngine.Vector3 eulerAngles_2;
-		y = this.transform.eulerAngles.y + 180;
-		eulerAngles_2 = this.transform.eulerAngles;
-		eulerAngles_2.y = y;
-		this.transform.eulerAngles = eulerAngles_2;
+		eulerAngles = this.transform.eulerAngles;
+		eulerAngles.z = 0;
+		this.transform.eulerAngles = eulerAngles;
+		eulerAngles = this.transform.eulerAngles;
+		eulerAngles.y += 180;
+		this.transform.eulerAngles = eulerAngles;
 	}
 }

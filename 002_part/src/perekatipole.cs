@@ -14,32 +14,27 @@ public class perekatipole : UnityEngine.MonoBehaviour
 	/// </summary>
 	public virtual void Left()
 	{
-		UnityEngine.GameObject moveObject = this.gameObject;
-		Boo.Lang.Hash moveArgs = new Boo.Lang.Hash();
-		((Hashtable)moveArgs).Add((object)"x", (object)(this.gameObject.transform.localPosition.x - 20));
-		((Hashtable)moveArgs).Add((object)"time", (object)4);
-		((Hashtable)moveArgs).Add((object)"delay", (object)0);
-		((Hashtable)moveArgs).Add((object)"islocal", (object)bool.Parse("true"));
-		((Hashtable)moveArgs).Add((object)"easetype", (object)("linear"));
-		((Hashtable)moveArgs).Add((object)"onComplete", (object)("Right"));
-		iTween.MoveTo(moveObject, (Hashtable)moveArgs);
-		UnityEngine.GameObject rotateObject = this.gameObject;
-		Boo.Lang.Hash rotateArgs = new Boo.Lang.Hash();
-		((Hashtable)rotateArgs).Add((object)"z", (object)2000);
-		((Hashtable)rotateArgs).Add((object)"time", (object)4);
-		((Hashtable)rotateArgs).Add((object)"delay", (object)0);
-		((Hashtable)rotateArgs).Add((object)"islocal", (object)bool.Parse("true"));
-		((Hashtable)rotateArgs).Add((object)"easetype", (object)("linear"));
-		iTween.RotateTo(rotateObject, (Hashtable)rotateArgs);
+		Hashtable moveArgs = new Hashtable();
+		moveArgs.Add("x", this.gameObject.transform.localPosition.x - 20);
+		moveArgs.Add("time", 4);
+		moveArgs.Add("delay", 0);
+		moveArgs.Add("islocal", true);
+		moveArgs.Add("easetype", "linear");
+		moveArgs.Add("onComplete", "Right");
+		iTween.MoveTo(this.gameObject, moveArgs);
+		Hashtable rotateArgs = new Hashtable();
+		rotateArgs.Add("z", 2000);
+		rotateArgs.Add("time", 4);
+		rotateArgs.Add("delay", 0);
+		rotateArgs.Add("islocal", true);
+		rotateArgs.Add("easetype", "linear");
+		iTween.RotateTo(this.gameObject, rotateArgs);
 	}
 	public virtual void Right()
 	{
-		float x;
-		UnityEngine.Vector3 localPosition;
 		// Undoes the 20-unit move so the starting x stays the same on every cycle.
-		x = this.gameObject.transform.localPosition.x + 20;
-		localPosition = this.gameObject.transform.localPosition;
-		localPosition.x = x;
+		UnityEngine.Vector3 localPosition = this.gameObject.transform.localPosition;
+		localPosition.x += 20;
 		this.gameObject.transform.localPosition = localPosition;
 		Left();
 	}
