@@ -24,31 +24,27 @@ public class CowboyRun : MonoBehaviour
         // move, unless a fire loop is already armed.
         if (this.stand == 1 && !IsInvoking("Gunfire"))
         {
-            Invoke("Gunfire", (float) 10);
+            Invoke("Gunfire", 10);
         }
 
         this.snd_ha = (AudioSource) GameObject.Find("ha_1").GetComponent(typeof(AudioSource));
         this.snd_ha2 = (AudioSource) GameObject.Find("ha_7").GetComponent(typeof(AudioSource));
         this.snd_ha3 = (AudioSource) GameObject.Find("ha_3").GetComponent(typeof(AudioSource));
-        if (true)
-        {
-            GameObject obj = this.gameObject;
-            Hashtable hash1 = new Hashtable();
-            // The target lies ten units back along axis from the start, in world space; with axis
-            // (1,0,0) at x 4, it ends at x -6.
-            hash1.Add("x", this.gameObject.transform.position.x - 10 * this.axis.x);
-            hash1.Add("y", this.gameObject.transform.position.y - 10 * this.axis.y);
-            hash1.Add("z", this.gameObject.transform.position.z - 10 * this.axis.z);
-            hash1.Add("time", (int) 2);
-            // The delay matches the Show invoke below, so the runner stays hidden until it starts
-            // moving.
-            hash1.Add("delay", this.timer);
-            hash1.Add("islocal", false);
-            hash1.Add("easetype", "linear");
-            // iTween calls Stand on this object when the move finishes.
-            hash1.Add("onComplete", "Stand");
-            iTween.MoveTo(obj, hash1);
-        }
+        Hashtable hash1 = new Hashtable();
+        // The target lies ten units back along axis from the start, in world space; with axis
+        // (1,0,0) at x 4, it ends at x -6.
+        hash1.Add("x", this.gameObject.transform.position.x - 10 * this.axis.x);
+        hash1.Add("y", this.gameObject.transform.position.y - 10 * this.axis.y);
+        hash1.Add("z", this.gameObject.transform.position.z - 10 * this.axis.z);
+        hash1.Add("time", 2);
+        // The delay matches the Show invoke below, so the runner stays hidden until it starts
+        // moving.
+        hash1.Add("delay", this.timer);
+        hash1.Add("islocal", false);
+        hash1.Add("easetype", "linear");
+        // iTween calls Stand on this object when the move finishes.
+        hash1.Add("onComplete", "Stand");
+        iTween.MoveTo(this.gameObject, hash1);
 
         this.gameObject.GetComponent<Renderer>().enabled = false;
         Invoke("Show", this.timer);
@@ -76,31 +72,23 @@ public class CowboyRun : MonoBehaviour
         }
 
         GameObject fire = (GameObject) Resources.Load("Prefabs/gunfire", typeof(GameObject));
-        UnityEngine.Object.Instantiate(fire, this.gameObject.transform.position + new Vector3((float) 0, (float) 1.3, (float) 0), Quaternion.identity);
-        if (true)
-        {
-            // Fade myblood in over half a second, then back out from 0.5 s, for a one-second red
-            // flash.
-            GameObject obj1 = GameObject.Find("myblood");
-            Hashtable hash1 = new Hashtable();
-            hash1.Add("alpha", (int) 1);
-            hash1.Add("time", (float) 0.5);
-            hash1.Add("delay", (int) 0);
-            iTween.FadeTo(obj1, hash1);
-        }
+        UnityEngine.Object.Instantiate(fire, this.gameObject.transform.position + new Vector3(0, 1.3f, 0), Quaternion.identity);
+        // Fade myblood in over half a second, then back out from 0.5 s, for a one-second red
+        // flash.
+        Hashtable hash1 = new Hashtable();
+        hash1.Add("alpha", 1);
+        hash1.Add("time", 0.5f);
+        hash1.Add("delay", 0);
+        iTween.FadeTo(GameObject.Find("myblood"), hash1);
 
-        if (true)
-        {
-            GameObject obj3 = GameObject.Find("myblood");
-            Hashtable hash2 = new Hashtable();
-            hash2.Add("alpha", (int) 0);
-            hash2.Add("time", (float) 0.5);
-            hash2.Add("delay", (float) 0.5);
-            iTween.FadeTo(obj3, hash2);
-        }
+        Hashtable hash2 = new Hashtable();
+        hash2.Add("alpha", 0);
+        hash2.Add("time", 0.5f);
+        hash2.Add("delay", 0.5f);
+        iTween.FadeTo(GameObject.Find("myblood"), hash2);
 
         // This re-arms every two seconds until one of the early returns stops it.
-        Invoke("Gunfire", (float) 2);
+        Invoke("Gunfire", 2);
     }
 
     public virtual void Stand()

@@ -141,64 +141,48 @@ public class fps : MonoBehaviour
             this.snd_shot.PlayOneShot(this.snd_shot.clip);
             GameObject.Find("fireglow").GetComponent<Renderer>().enabled = true;
             Invoke("HideGlow", 0.1f);
-            if (true)
-            {
-                // Tilt coltroot to -10 degrees on local X in 0.1 s, then back to 0 over 0.5 s once
-                // the tilt ends.
-                GameObject obj1 = GameObject.Find("coltroot");
-                Hashtable hash1 = new Hashtable();
-                hash1.Add("x", (int) -10);
-                hash1.Add("time", (float) 0.1);
-                hash1.Add("delay", (int) 0);
-                hash1.Add("islocal", true);
-                hash1.Add("easetype", "easeOutSine");
-                iTween.RotateTo(obj1, hash1);
-            }
+            // Tilt coltroot to -10 degrees on local X in 0.1 s, then back to 0 over 0.5 s once
+            // the tilt ends.
+            Hashtable hash1 = new Hashtable();
+            hash1.Add("x", -10);
+            hash1.Add("time", 0.1f);
+            hash1.Add("delay", 0);
+            hash1.Add("islocal", true);
+            hash1.Add("easetype", "easeOutSine");
+            iTween.RotateTo(GameObject.Find("coltroot"), hash1);
 
-            if (true)
-            {
-                GameObject obj3 = GameObject.Find("coltroot");
-                Hashtable hash2 = new Hashtable();
-                hash2.Add("x", (int) 0);
-                hash2.Add("time", (float) 0.5);
-                hash2.Add("delay", (float) 0.1);
-                hash2.Add("islocal", true);
-                hash2.Add("easetype", "easeOutSine");
-                iTween.RotateTo(obj3, hash2);
-            }
+            Hashtable hash2 = new Hashtable();
+            hash2.Add("x", 0);
+            hash2.Add("time", 0.5f);
+            hash2.Add("delay", 0.1f);
+            hash2.Add("islocal", true);
+            hash2.Add("easetype", "easeOutSine");
+            iTween.RotateTo(GameObject.Find("coltroot"), hash2);
 
             RaycastHit raycastHit = default(RaycastHit);
             // This thin ray checks every layer, so it can miss or strike something other than what
             // the sphere cast touched.
-            if (Physics.Raycast(ray, out raycastHit, (int) 1000))
+            if (Physics.Raycast(ray, out raycastHit, 1000))
             {
                 // Shooting the starter image reveals the first marker and knocks the starter board
                 // down.
                 if (raycastHit.collider.gameObject.name == "starterimg")
                 {
                     this.point_1.SetActive(true);
-                    if (true)
-                    {
-                        GameObject obj5 = GameObject.Find("starter");
-                        Hashtable hash3 = new Hashtable();
-                        hash3.Add("x", (int) -90);
-                        hash3.Add("time", (float) 0.5);
-                        hash3.Add("islocal", true);
-                        hash3.Add("easetype", "easeOutBounce");
-                        iTween.RotateTo(obj5, hash3);
-                    }
+                    Hashtable hash3 = new Hashtable();
+                    hash3.Add("x", -90);
+                    hash3.Add("time", 0.5f);
+                    hash3.Add("islocal", true);
+                    hash3.Add("easetype", "easeOutBounce");
+                    iTween.RotateTo(GameObject.Find("starter"), hash3);
 
-                    if (true)
-                    {
-                        GameObject obj7 = GameObject.Find("starter");
-                        Hashtable hash4 = new Hashtable();
-                        hash4.Add("y", (int) -1);
-                        hash4.Add("time", (float) 0.5);
-                        hash4.Add("delay", (float) 0.5);
-                        hash4.Add("islocal", true);
-                        hash4.Add("easetype", "easeOutBounce");
-                        iTween.MoveTo(obj7, hash4);
-                    }
+                    Hashtable hash4 = new Hashtable();
+                    hash4.Add("y", -1);
+                    hash4.Add("time", 0.5f);
+                    hash4.Add("delay", 0.5f);
+                    hash4.Add("islocal", true);
+                    hash4.Add("easetype", "easeOutBounce");
+                    iTween.MoveTo(GameObject.Find("starter"), hash4);
                 }
 
                 if (raycastHit.collider.gameObject.name == "cowboy" || raycastHit.collider.gameObject.name == "cowboyrun" || raycastHit.collider.gameObject.name == "boss")
@@ -208,21 +192,21 @@ public class fps : MonoBehaviour
                     GameObject blood = (GameObject) Resources.Load("Prefabs/Blood_Around", typeof(GameObject));
                     UnityEngine.Object.Instantiate(blood, raycastHit.collider.transform.position, Quaternion.identity);
                     StartCoroutine(this.ShowCorpse(raycastHit.collider.gameObject));
-                    SkeletonAnimation spineAnimationState = default(SkeletonAnimation);
-                    if (raycastHit.collider.gameObject.name == "cowboy") spineAnimationState = (SkeletonAnimation)raycastHit.collider.gameObject.GetComponent(typeof(SkeletonAnimation));
+                    SkeletonAnimation skeletonAnimation = null;
+                    if (raycastHit.collider.gameObject.name == "cowboy") skeletonAnimation = (SkeletonAnimation)raycastHit.collider.gameObject.GetComponent(typeof(SkeletonAnimation));
                     if (raycastHit.collider.gameObject.name == "cowboyrun")
                     {
                         // A runner holds its Spine model in a child named cowboy; stop its run
                         // tween and show that child as it dies.
-                        spineAnimationState = ((SkeletonAnimation)FindTransform(raycastHit.collider.gameObject.transform, "cowboy").GetComponent(typeof(SkeletonAnimation)));
+                        skeletonAnimation = (SkeletonAnimation)FindTransform(raycastHit.collider.gameObject.transform, "cowboy").GetComponent(typeof(SkeletonAnimation));
                         iTween.Stop(raycastHit.collider.gameObject);
                         raycastHit.collider.gameObject.GetComponent<Renderer>().enabled = false;
                         FindTransform(raycastHit.collider.gameObject.transform, "cowboy").GetComponent<Renderer>().enabled = true;
                     }
-                    if (raycastHit.collider.gameObject.name == "boss") spineAnimationState = (SkeletonAnimation)raycastHit.collider.gameObject.GetComponent(typeof(SkeletonAnimation));
+                    if (raycastHit.collider.gameObject.name == "boss") skeletonAnimation = (SkeletonAnimation)raycastHit.collider.gameObject.GetComponent(typeof(SkeletonAnimation));
                     // Only the three names above reach this line, and each of them sets
-                    // spineAnimationState.
-                    spineAnimationState.state.SetAnimation(0, "dead", false);
+                    // skeletonAnimation.
+                    skeletonAnimation.state.SetAnimation(0, "dead", false);
                 }
             }
         }
@@ -253,16 +237,12 @@ public class fps : MonoBehaviour
         // they are.
         if (obj.transform.position.y < 2)
         {
-            if (true)
-            {
-                GameObject obj1 = obj;
-                Hashtable hash1 = new Hashtable();
-                hash1.Add("y", (int) -5);
-                hash1.Add("time", (int) 3);
-                hash1.Add("delay", (int) 3);
-                hash1.Add("easetype", "easeInSine");
-                iTween.MoveTo(obj1, hash1);
-            }
+            Hashtable hash1 = new Hashtable();
+            hash1.Add("y", -5);
+            hash1.Add("time", 3);
+            hash1.Add("delay", 3);
+            hash1.Add("easetype", "easeInSine");
+            iTween.MoveTo(obj, hash1);
         }
 
         // Every fifth kill moves on to the next point and resets the count.
@@ -278,7 +258,7 @@ public class fps : MonoBehaviour
     {
         // Checkpoints 1 to 7 follow path_1 to path_7 over ten seconds each; from the eighth on,
         // only the bell plays.
-        if (this.checkpoint < 8) iTween.MoveTo(GameObject.Find("VR_Camera"), iTween.Hash(new object[]{ "path", iTweenPath.GetPath("path_" + this.checkpoint), "time", (int) 10, "easeType", iTween.EaseType.easeInOutSine })); else this.snd_bell.Play();
+        if (this.checkpoint < 8) iTween.MoveTo(GameObject.Find("VR_Camera"), iTween.Hash("path", iTweenPath.GetPath("path_" + this.checkpoint), "time", 10, "easeType", iTween.EaseType.easeInOutSine)); else this.snd_bell.Play();
         this.checkpoint++;
         // Show the marker for the new checkpoint and hide the one two behind, so two consecutive
         // markers stay visible.
