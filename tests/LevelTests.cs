@@ -206,7 +206,7 @@ public class PropTests
         Level level = Play.Level();
         level.Head.transform.rotation = Quaternion.Euler(0, 90, 0);
         Engine.Frame();
-        Assert.Equal(-1, Screen.sleepTimeout);
+        Assert.Equal(SleepTimeout.NeverSleep, Screen.sleepTimeout);
         Assert.InRange(level.BlueTest.transform.eulerAngles.y, 5f, 10f);
         Play.Run(2);
         Assert.Equal(90f, level.BlueTest.transform.eulerAngles.y, 0);

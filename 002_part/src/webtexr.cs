@@ -9,8 +9,7 @@ public class webtexr : UnityEngine.MonoBehaviour
 	private UnityEngine.GameObject pricelgo_s;
 	public virtual void Start()
 	{
-		// -1 keeps the screen from dimming or sleeping.
-		UnityEngine.Screen.sleepTimeout = -1;
+		UnityEngine.Screen.sleepTimeout = UnityEngine.SleepTimeout.NeverSleep;
 		pricelgo = UnityEngine.GameObject.Find("bluetest");
 		pricelgo_s = UnityEngine.GameObject.Find("VRCamera");
 	}
