@@ -18,16 +18,16 @@ public class LibTest : MonoBehaviour
         AndroidJavaClass LocalNotifications = new AndroidJavaClass("com.syranex.localnotifications.NotificationGenerator");
 
         // The order of the parameters must match the Java method's signature.
-        List<object> parametrs = new List<object>();
-        parametrs.Add(activity);
-        parametrs.Add(0);
-        parametrs.Add("Test title");
-        parametrs.Add("Test subtitle");
-        parametrs.Add("http://api.vendor.example");
-        parametrs.Add("Confirm");
-        parametrs.Add("Decline");
+        List<object> parameters = new List<object>();
+        parameters.Add(activity);
+        parameters.Add(0);
+        parameters.Add("Test title");
+        parameters.Add("Test subtitle");
+        parameters.Add("http://api.vendor.example");
+        parameters.Add("Confirm");
+        parameters.Add("Decline");
 
-        LocalNotifications.CallStatic("generateNotification", parametrs.ToArray());
+        LocalNotifications.CallStatic("generateNotification", parameters.ToArray());
 
     }
 }

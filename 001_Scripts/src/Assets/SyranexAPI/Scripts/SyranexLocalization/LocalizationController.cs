@@ -24,7 +24,7 @@ namespace Assets.SyranexAPI.Scripts.SyranexLocalization
             _defaultEngLocalizationPath = Application.persistentDataPath + "/Localization/" +
                                           "English.txt";
 
-            GetLocaliztion();
+            GetLocalization();
         }
 
         /// <summary>
@@ -66,7 +66,7 @@ namespace Assets.SyranexAPI.Scripts.SyranexLocalization
             SyranexLocalization.SetLanguage(_localizationText);
         }
 
-        private void GetLocaliztion()
+        private void GetLocalization()
         {
 
             if (!Directory.Exists(_localizationPath))
