@@ -184,7 +184,7 @@ namespace Assets.SyranexAPI.Scripts.UI
                 for (var i = 0; i < AnimationFrames; i++)
                 {
 
-                    mainUIgo.color = Color.Lerp(new Color(0, 0, 0, 0), new Color(0, 0, 0, 0.75F), i / (AnimationFrames - 1.0F));
+                    mainUIgo.color = Color.Lerp(Color.clear, new Color(0, 0, 0, 0.75F), i / (AnimationFrames - 1.0F));
                     alphaPanel.alpha = (i - 10) / (AnimationFrames - 1.0F - 10.0F);
                     alphaPanel.transform.localScale = Vector3.Lerp(Vector3.one * 1.3F, Vector3.one, (i - 10) / (AnimationFrames - 1.0F - 10.0F));
                     yield return new WaitForEndOfFrame();
@@ -197,7 +197,7 @@ namespace Assets.SyranexAPI.Scripts.UI
                 for (var i = AnimationFrames - 1; i >= 0; i--)
                 {
 
-                    mainUIgo.color = Color.Lerp(new Color(0, 0, 0, 0), new Color(0, 0, 0, 0.75F), i / (AnimationFrames - 1.0F));
+                    mainUIgo.color = Color.Lerp(Color.clear, new Color(0, 0, 0, 0.75F), i / (AnimationFrames - 1.0F));
                     alphaPanel.alpha = (i - 10) / (AnimationFrames - 1.0F - 10.0F);
                     alphaPanel.transform.localScale = Vector3.Lerp(Vector3.one * 1.3F, Vector3.one, (i - 10) / (AnimationFrames - 1.0F - 10.0F));
                     yield return new WaitForEndOfFrame();
