@@ -20,9 +20,9 @@ public class gunfire : UnityEngine.MonoBehaviour
 		snd_fire.gameObject.transform.position = this.transform.position;
 		snd_fire.Play();
 		Hashtable moveArgs = new Hashtable();
-		moveArgs.Add("x", target.transform.position.x);
-		moveArgs.Add("z", target.transform.position.z);
-		moveArgs.Add("y", target.transform.position.y - 0.2f);
+		moveArgs.Add("x", target.position.x);
+		moveArgs.Add("z", target.position.z);
+		moveArgs.Add("y", target.position.y - 0.2f);
 		moveArgs.Add("time", 0.3f);
 		moveArgs.Add("islocal", true);
 		moveArgs.Add("easetype", "linear");
