@@ -134,7 +134,7 @@ public class fps : MonoBehaviour
         RaycastHit hit;
         // The gun fires on its own whenever a 0.1-radius sphere cast touches the cowboys layer and
         // the cooldown has run out.
-        if (Physics.SphereCast(ray, 0.1f, out hit, 1000f, LayerMask.GetMask(new string[]{ "cowboys" })) && this.reloadtimer <= 0)
+        if (Physics.SphereCast(ray, 0.1f, out hit, 1000f, LayerMask.GetMask("cowboys")) && this.reloadtimer <= 0)
         {
             // 50 physics steps, one second at the default 0.02 s step, between shots.
             this.reloadtimer = 50;
